@@ -5,12 +5,9 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using DevExpress.XtraWizard;
 using DevExpress.XtraGrid;
 using DevExpress.XtraGrid.Views.Grid;
-using DevExpress.Utils;
 using DevExpress.XtraEditors;
-using WSecurity;
 using DevExpress.XtraGrid.Columns;
 using DevExpress.XtraEditors.Repository;
 
@@ -36,6 +33,81 @@ namespace WrenchDrive
         private DataSet oDsCP_LOV;
         private DataSet oDsMatrix;
 
+
+        #endregion
+
+        #region Constructor and Properties
+
+        public frmWrenchDriveWizard(ref Shared.Tools roTools)
+        {
+            InitializeComponent();
+            this.oTools = roTools;
+        }
+
+        public int OrderId
+        {
+            get { return iOrderId; }
+            set { iOrderId = value; }
+        }
+
+        public Shared.NucleusEnumerators.Nucleus_Objects ConfigType
+        {
+            get { return oConfigType; }
+            set { oConfigType = value; }
+        }
+
+        // SEL_GENEALOGY: GENO_KEY, GENEALOGY_STRING of the selected genealogies.
+        public DataSet Genealogy
+        {
+            get { return oDsGenealogy; }
+            set { oDsGenealogy = value; }
+        }
+
+        // SEL_CP: CHAR_ID, FIELD_NAME, CHAR_NAME and LOV, the chosen LOV values comma-separated.
+        public DataSet CP
+        {
+            get { return oDsCP; }
+            set { oDsCP = value; }
+        }
+
+        #endregion
+
+        #region Events
+
+        private void frmWrenchDriveWizard_Load(object sender, EventArgs e)
+        {
+            int iRetVal = -1;
+            string sErr = string.Empty;
+            try
+            {
+                oDsMatrix = new DataSet();
+                iRetVal = LoadLOVMatrix(ref sErr);
+                if (iRetVal == 0) throw new System.ApplicationException(sErr);
+                else if (iRetVal < 0) throw new System.Exception(sErr);
+            }
+            catch (System.ApplicationException p_oAppEx)
+            {
+                MessageBox.Show(p_oAppEx.Message, oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                this.Close();
+            }
+            catch (System.Exception p_oEx)
+            {
+                MessageBox.Show("Some unexpected error occurred. Please redo the operation.", oTools.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
+                try
+                {
+                    oTools.ErrorLog(p_oEx.ToString(), p_oEx.Message, "", this.Name, "WrenchDrive");
+                }
+                catch { }
+            }
+        }
+
+        // A row whose path already holds documents (EDITABLE 0) cannot be edited.
+        private void gvStaticPath_ShowingEditor(object sender, System.ComponentModel.CancelEventArgs e)
+        {
+            DataRow oRow = gvStaticPath.GetFocusedDataRow();
+            if (oRow != null && oRow["EDITABLE"].ToString() == "0")
+                e.Cancel = true;
+        }
 
         #endregion
 
@@ -563,6 +635,82 @@ namespace WrenchDrive
             return iRetVal;
         }
 
+
+        #endregion
+
+        #region Windows Form Designer generated code
+
+        private void InitializeComponent()
+        {
+            this.grdStaticPath = new DevExpress.XtraGrid.GridControl();
+            this.gvStaticPath = new DevExpress.XtraGrid.Views.Grid.GridView();
+            this.gcChk = new DevExpress.XtraGrid.Columns.GridColumn();
+            this.rpiChkEdit = new DevExpress.XtraEditors.Repository.RepositoryItemCheckEdit();
+            this.rpiPath = new DevExpress.XtraEditors.Repository.RepositoryItemButtonEdit();
+            ((System.ComponentModel.ISupportInitialize)(this.grdStaticPath)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gvStaticPath)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.rpiChkEdit)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.rpiPath)).BeginInit();
+            this.SuspendLayout();
+            // 
+            // grdStaticPath
+            // 
+            this.grdStaticPath.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.grdStaticPath.Location = new System.Drawing.Point(0, 0);
+            this.grdStaticPath.MainView = this.gvStaticPath;
+            this.grdStaticPath.Name = "grdStaticPath";
+            this.grdStaticPath.RepositoryItems.AddRange(new DevExpress.XtraEditors.Repository.RepositoryItem[] {
+            this.rpiChkEdit,
+            this.rpiPath});
+            this.grdStaticPath.Size = new System.Drawing.Size(870, 573);
+            this.grdStaticPath.TabIndex = 0;
+            this.grdStaticPath.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
+            this.gvStaticPath});
+            // 
+            // gvStaticPath
+            // 
+            this.gvStaticPath.Columns.AddRange(new DevExpress.XtraGrid.Columns.GridColumn[] {
+            this.gcChk});
+            this.gvStaticPath.GridControl = this.grdStaticPath;
+            this.gvStaticPath.Name = "gvStaticPath";
+            this.gvStaticPath.OptionsView.ShowGroupPanel = false;
+            this.gvStaticPath.ShowingEditor += new System.ComponentModel.CancelEventHandler(this.gvStaticPath_ShowingEditor);
+            // 
+            // gcChk
+            // 
+            this.gcChk.Caption = " ";
+            this.gcChk.ColumnEdit = this.rpiChkEdit;
+            this.gcChk.FieldName = "CHK";
+            this.gcChk.Name = "gcChk";
+            this.gcChk.Visible = true;
+            this.gcChk.VisibleIndex = 0;
+            // 
+            // rpiChkEdit
+            // 
+            this.rpiChkEdit.AutoHeight = false;
+            this.rpiChkEdit.Name = "rpiChkEdit";
+            // 
+            // rpiPath
+            // 
+            this.rpiPath.AutoHeight = false;
+            this.rpiPath.Name = "rpiPath";
+            // 
+            // frmWrenchDriveWizard
+            // 
+            this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.ClientSize = new System.Drawing.Size(870, 573);
+            this.Controls.Add(this.grdStaticPath);
+            this.Name = "frmWrenchDriveWizard";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Text = "Wrench Drive Wizard";
+            this.Load += new System.EventHandler(this.frmWrenchDriveWizard_Load);
+            ((System.ComponentModel.ISupportInitialize)(this.grdStaticPath)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.gvStaticPath)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.rpiChkEdit)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.rpiPath)).EndInit();
+            this.ResumeLayout(false);
+        }
 
         #endregion
 
