@@ -127,10 +127,15 @@ public class WrenchDriveTests
 
         Field<DevExpress.XtraGrid.Views.Grid.GridView>(oForm, "gvStaticPath").ExportToXls(sFile);
 
-        HSSFWorkbook oBook = new HSSFWorkbook(File.OpenRead(sFile));
-        string[] sLines = Enumerable.Range(0, 3).Select(i => string.Join("|", oBook.GetSheetAt(0).GetRow(i).Cells.Select(c => c.StringCellValue))).ToArray();
+        string[] sLines;
+        using (FileStream oStream = File.OpenRead(sFile))
+        {
+            HSSFWorkbook oBook = new HSSFWorkbook(oStream);
+            sLines = Enumerable.Range(0, 3).Select(i => string.Join("|", oBook.GetSheetAt(0).GetRow(i).Cells.Select(c => c.StringCellValue))).ToArray();
+        }
         oForm.Close();
-        Assert.Equal(new[] { "Genealogy|Path", "Plant A > Line 1|\\\\vault\\L1", "Plant A > Line 2|\\\\vault\\L2" }, sLines.OrderBy(s => s != "Genealogy|Path").ThenBy(s => s));
+        Assert.Equal("Genealogy|Path", sLines[0]);
+        Assert.Equal(new[] { "Plant A > Line 1|\\\\vault\\L1", "Plant A > Line 2|\\\\vault\\L2" }, sLines.Skip(1).OrderBy(s => s));
     }
 
     static frmWrenchDriveWizard NewWizard(Tools oTools, string sGenealogyWhere, out int iRetVal, out string sErr)
