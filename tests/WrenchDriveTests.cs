@@ -138,13 +138,13 @@ public class WrenchDriveTests
         Assert.Equal(new[] { "Plant A > Line 1|\\\\vault\\L1", "Plant A > Line 2|\\\\vault\\L2" }, sLines.Skip(1).OrderBy(s => s));
     }
 
-    static frmWrenchDriveWizard NewWizard(Tools oTools, string sGenealogyWhere, out int iRetVal, out string sErr)
+    static frmWrenchDriveWizard NewWizard(Tools oTools, string sGenealogyWhere, string sCharWhere, out int iRetVal, out string sErr)
     {
         DataSet oDsSelected = new DataSet();
         sErr = string.Empty;
         Assert.Equal(1, oTools.GetData(oTools.Native, new[] {
             "SEL_GENEALOGY,SELECT GENO_KEY, GENEALOGY_STRING FROM GENEALOGY WHERE " + sGenealogyWhere,
-            "SEL_CP,SELECT CHAR_ID, FIELD_NAME, CHAR_NAME, 'RED,BLUE' AS LOV FROM CUSTOM_CHAR_MSTR WHERE CHAR_ID = 9001" }, ref oDsSelected, ref sErr));
+            "SEL_CP,SELECT CHAR_ID, FIELD_NAME, CHAR_NAME, 'RED,BLUE' AS LOV FROM CUSTOM_CHAR_MSTR WHERE " + sCharWhere }, ref oDsSelected, ref sErr));
         frmWrenchDriveWizard oForm = new frmWrenchDriveWizard(ref oTools) { OrderId = 9400, ConfigType = eConfigType, Genealogy = oDsSelected, CP = oDsSelected };
         oForm.GetType().GetField("oDsMatrix", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(oForm, new DataSet());
         iRetVal = LoadLOVMatrix(oForm, out sErr);
@@ -164,7 +164,7 @@ public class WrenchDriveTests
         int iRetVal;
         string sErr;
 
-        frmWrenchDriveWizard oForm = NewWizard(oTools, "GENO_KEY >= 9000", out iRetVal, out sErr);
+        frmWrenchDriveWizard oForm = NewWizard(oTools, "GENO_KEY >= 9000", "CHAR_ID = 9001", out iRetVal, out sErr);
 
         Assert.Equal(1, iRetVal);
         Assert.Equal(new[] { " ", "Colour", "Genealogy", "Path" }, Shown(oForm));
@@ -189,12 +189,26 @@ public class WrenchDriveTests
     }
 
     [Fact]
+    public void Wizard_MatrixWithoutCharacteristics_ShowsOnlyThePathsOfItsConfigType()
+    {
+        Tools oTools = NewTools(sGenealogies,
+            "INSERT INTO WRENCH_DRIVE_PATH_STATIC VALUES (9001, 9400, 3, 9001, '\\\\vault\\L1'), (9002, 9400, 4, 9001, '\\\\other\\L1'), (9003, 9400, 4, 9002, '\\\\other\\L2')");
+        int iRetVal;
+        string sErr;
+
+        frmWrenchDriveWizard oForm = NewWizard(oTools, "GENO_KEY >= 9000", "CHAR_ID < 0", out iRetVal, out sErr);
+
+        Assert.Equal(1, iRetVal);
+        Assert.Equal(new[] { "Plant A > Line 1|\\\\vault\\L1", "Plant A > Line 2|" }, Rows(oForm, "GENEALOGY_STRING", "PATH"));
+    }
+
+    [Fact]
     public void Wizard_NoGenealogy_HasNoWrenchDrive()
     {
         int iRetVal;
         string sErr;
 
-        NewWizard(NewTools(), "GENO_KEY < 0", out iRetVal, out sErr);
+        NewWizard(NewTools(), "GENO_KEY < 0", "CHAR_ID = 9001", out iRetVal, out sErr);
 
         Assert.Equal(0, iRetVal);
         Assert.Equal("None of the genealogies have wrench drive enabled.", sErr);

@@ -555,7 +555,7 @@ namespace WrenchDrive
                     }
                     else
                     {
-                        sPathApply.Append(" LEFT JOIN WRENCH_DRIVE_PATH_STATIC B ON A.GENO_KEY = B.GENO_KEY  and B.order_id = " + iOrderId.ToString());
+                        sPathApply.Append(" LEFT JOIN WRENCH_DRIVE_PATH_STATIC B ON A.GENO_KEY = B.GENO_KEY  and B.order_id = " + iOrderId.ToString() + " and B.CONFIG_TYPE = " + ((int)oConfigType).ToString());
                         
                         sSql = " SELECT 0 AS CHK, " + sLevels1 + ", B.STATIC_PATH  AS PATH FROM (" + sUnion.ToString().Trim() + ") AS A " + sPathApply.ToString() + " ORDER BY " + sOrderBy;
                     }
