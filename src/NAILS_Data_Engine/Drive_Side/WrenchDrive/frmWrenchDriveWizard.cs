@@ -123,7 +123,6 @@ namespace WrenchDrive
         {
             int iRetVal = -1;
             string[] sSql = new string[2];
-            System.Text.StringBuilder sCurrentSql = new System.Text.StringBuilder();
             string sSql1 = string.Empty;
             int iStart = 0;
             int iEnd = 0;
@@ -175,8 +174,6 @@ namespace WrenchDrive
                     }
 
                 }
-
-                sSql = new string[2];
 
                 if (oDsMatrix == null || oDsMatrix.Tables.Count < 1 || oDsMatrix.Tables[0].Rows.Count < 1)
                     throw new System.ApplicationException("None of the genealogies have wrench drive enabled.");
@@ -279,7 +276,7 @@ namespace WrenchDrive
             int iCount = -1;
             try
             {
-                Shared.Enumerators.ReturnCodes eReturn = oTools.GetFieldValue("SELECT COUNT(FILE_ID) AS COUNT_DOC FROM FILE_INDEX WHERE VAULT_PATH LIKE '" + (sPath ?? string.Empty).Replace("'", "''") + "%'", ref sCount, ref sErr);
+                oTools.GetFieldValue("SELECT COUNT(FILE_ID) AS COUNT_DOC FROM FILE_INDEX WHERE VAULT_PATH LIKE '" + (sPath ?? string.Empty).Replace("'", "''") + "%'", ref sCount, ref sErr);
                 int.TryParse(sCount, out iCount);
                 if (iCount < 1) throw new System.ApplicationException("No documents added");
                 iRetVal = 1;
@@ -364,13 +361,13 @@ namespace WrenchDrive
                         {
                             if (oDsCP != null && oDsCP.Tables.Contains("SEL_CP"))
                             {
-                                if (oDsCP.Tables["SEL_CP"].Select("FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[ii].Caption.ToString() + "'").Length > 0)
+                                if (oDsCP.Tables["SEL_CP"].Select("FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[ii].Caption + "'").Length > 0)
                                 {
-                                    sCharName = oDsCP.Tables["SEL_CP"].Select("FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[ii].Caption.ToString() + "'")[0]["CHAR_NAME"].ToString();
-                                    if (!gvStaticPath.Columns.Contains(gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[ii].Caption.ToString()]))
+                                    sCharName = oDsCP.Tables["SEL_CP"].Select("FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[ii].Caption + "'")[0]["CHAR_NAME"].ToString();
+                                    if (!gvStaticPath.Columns.Contains(gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[ii].Caption]))
                                     {
-                                        gvStaticPath.Columns.AddVisible(oDsMatrix.Tables[0].Columns[ii].Caption.ToString(), sCharName);
-                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[ii].Caption.ToString()].OptionsColumn.AllowEdit = false;
+                                        gvStaticPath.Columns.AddVisible(oDsMatrix.Tables[0].Columns[ii].Caption, sCharName);
+                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[ii].Caption].OptionsColumn.AllowEdit = false;
 
                                     }
                                 }
@@ -419,9 +416,7 @@ namespace WrenchDrive
             string sCharField = string.Empty;
             string sMatrixSelect = string.Empty;
             string sMatrixOn = string.Empty;
-            string sLastSelect = string.Empty;
             string sOrderBy = string.Empty;
-            string sPath = string.Empty;
             System.Text.StringBuilder sUnion = new System.Text.StringBuilder();
             System.Text.StringBuilder sPathApply = new System.Text.StringBuilder();
             string sCharValue = string.Empty;
@@ -431,8 +426,7 @@ namespace WrenchDrive
             {
                 if ((oDsGenealogy != null) && oDsGenealogy.Tables.Contains("SEL_GENEALOGY") && (oDsGenealogy.Tables["SEL_GENEALOGY"].Rows.Count > 0))
                 {
-                    int i = 0;
-                    i = iStart;
+                    int i = iStart;
 
                     if (iCount > oDsGenealogy.Tables["SEL_GENEALOGY"].Rows.Count)
                     {
@@ -453,7 +447,6 @@ namespace WrenchDrive
                         sCharField = string.Empty;
                         sMatrixSelect = string.Empty;
                         sMatrixOn = string.Empty;
-                        sLastSelect = string.Empty;
 
 
                         if ((oDsCP != null) && oDsCP.Tables.Contains("SEL_CP") && (oDsCP.Tables["SEL_CP"].Rows.Count > 0))
@@ -468,7 +461,6 @@ namespace WrenchDrive
                                 string sLov = oDsCP.Tables["SEL_CP"].Rows[j]["LOV"].ToString().Trim();
                                 sLov = sLov.Replace("'", "''");
                                 sLov = sLov.Replace(",", "','");
-                                sPath = sLov;
                                 if (sLevels.Trim().Length < 1)
                                 {
 

@@ -97,7 +97,6 @@ namespace WrenchDrive
         {
             int iRetVal = -1;
             string[] sSql = new string[2];
-            StringBuilder sbSql = new StringBuilder();
             string sCharFieds = string.Empty;
             try
             {
@@ -168,15 +167,15 @@ namespace WrenchDrive
                         {
                             if (oDsCP != null && oDsCP.Tables.Count > 0)
                             {
-                                if (oDsCP.Tables[0].Select(@"FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[k].Caption.ToString() + @"'").Length > 0)
+                                if (oDsCP.Tables[0].Select(@"FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[k].Caption + @"'").Length > 0)
                                 {
-                                    sCustomCharHeader = oDsCP.Tables[0].Select(@"FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[k].Caption.ToString() + @"'")[0][@"CHAR_NAME"].ToString();
-                                    if (!gvStaticPath.Columns.Contains(gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption.ToString()]))
+                                    sCustomCharHeader = oDsCP.Tables[0].Select(@"FIELD_NAME = '" + oDsMatrix.Tables[0].Columns[k].Caption + @"'")[0][@"CHAR_NAME"].ToString();
+                                    if (!gvStaticPath.Columns.Contains(gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption]))
                                     {
-                                        gvStaticPath.Columns.AddVisible(oDsMatrix.Tables[0].Columns[k].Caption.ToString(), sCustomCharHeader);
-                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption.ToString()].OptionsColumn.AllowEdit = true;
-                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption.ToString()].OptionsColumn.ReadOnly = true;
-                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption.ToString()].ColumnEdit = rpiMeno;
+                                        gvStaticPath.Columns.AddVisible(oDsMatrix.Tables[0].Columns[k].Caption, sCustomCharHeader);
+                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption].OptionsColumn.AllowEdit = true;
+                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption].OptionsColumn.ReadOnly = true;
+                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption].ColumnEdit = rpiMeno;
                                     }
                                 }
                             }
@@ -291,11 +290,11 @@ namespace WrenchDrive
                     {
                         sbSql.Append(@" SELECT DISTINCT CC.*,G.GENEALOGY_STRING FROM (  ");
                         sbSql.Append(@" SELECT LOG_ID, ");
-                        sbSql.Append(sCharFieds.ToString() + @" , GENO_KEY,   PATH  ");
+                        sbSql.Append(sCharFieds + @" , GENO_KEY,   PATH  ");
                         sbSql.Append(@" FROM (SELECT WDPLD.LOG_ID,   WDPLD.PATH_NODE_FIELD_NAME,   WDPLD.PATH_NODE_FIELD_VALUE,   WDPL.GENO_KEY,   WDPL.FOLDER_PATH AS PATH");
                         sbSql.Append(@" FROM   WRENCH_DRIVE_PATH_LOG_DET WDPLD INNER JOIN WRENCH_DRIVE_PATH_LOG WDPL ON WDPLD.LOG_ID = WDPL.LOG_ID  ");
                         sbSql.Append(@" WHERE ORDER_ID = " + iOrderId.ToString() + @" AND CONFIG_TYPE = " + ((int)oConfigType).ToString() + @" AND PATH_NODE_TYPE = " + ((int)NucleusEnumerators.GenealogyBuilderNodeTypes.CharName).ToString() + @") UP    ");
-                        sbSql.Append(@" PIVOT (MAX(PATH_NODE_FIELD_VALUE)   FOR PATH_NODE_FIELD_NAME IN (" + sCharFieds.ToString() + @")) AS PVT  ) AS CC INNER JOIN GENEALOGY G ON CC.GENO_KEY = G.GENO_KEY  ");
+                        sbSql.Append(@" PIVOT (MAX(PATH_NODE_FIELD_VALUE)   FOR PATH_NODE_FIELD_NAME IN (" + sCharFieds + @")) AS PVT  ) AS CC INNER JOIN GENEALOGY G ON CC.GENO_KEY = G.GENO_KEY  ");
 
                         sCusomSQl[0] = @" *, SELECT FIELD_NAME,CHAR_NAME FROM CUSTOM_CHAR_MSTR WHERE FIELD_NAME IN ('" + sCharFieds.Replace(@"'", @"''").Replace(@",", @"','") + @"')";
                         iRetVal = oTools.GetData(oTools.Native, sCusomSQl, ref oDsCP, ref sErr);
