@@ -406,7 +406,7 @@ namespace WrenchDrive
         *                      
         * */
 
-        private int CreateMatrixSql(ref string sSql, ref string sErr, int iStart = 0, int iCount = 0)
+        private int CreateMatrixSql(ref string sSql, ref string sErr, int iStart = 0, int iEnd = 0)
         {
             int iRetVal = -1;
             int iCharId = -1;
@@ -428,7 +428,7 @@ namespace WrenchDrive
                 {
                     int i = iStart;
 
-                    if (iCount > oDsGenealogy.Tables["SEL_GENEALOGY"].Rows.Count)
+                    if (iEnd > oDsGenealogy.Tables["SEL_GENEALOGY"].Rows.Count)
                     {
                         return 2;
                     }
@@ -436,7 +436,7 @@ namespace WrenchDrive
                     {
                         return 2;
                     }
-                    for (; i < iCount; i++)
+                    for (; i < iEnd; i++)
                     {
                         iObjTypeId = int.Parse(oDsGenealogy.Tables["SEL_GENEALOGY"].Rows[i]["GENO_KEY"].ToString().Trim());
 

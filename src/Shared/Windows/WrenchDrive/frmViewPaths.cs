@@ -45,14 +45,14 @@ namespace WrenchDrive
         private void frmViewPaths_Load(object sender, EventArgs e)
         {
             int iRetVal = -1;
-            string sErrorMesssage = String.Empty;
+            string sErrorMessage = String.Empty;
             try
             {
-                iRetVal = LoadLOVMatrix(ref sErrorMesssage);
+                iRetVal = LoadLOVMatrix(ref sErrorMessage);
                 if (iRetVal == 0)
-                    throw new ApplicationException(sErrorMesssage);
+                    throw new ApplicationException(sErrorMessage);
                 if (iRetVal < 0)
-                    throw new Exception(sErrorMesssage);
+                    throw new Exception(sErrorMessage);
             }
             catch (ApplicationException appex)
             {
@@ -97,16 +97,16 @@ namespace WrenchDrive
         {
             int iRetVal = -1;
             string[] sSql = new string[2];
-            string sCharFieds = string.Empty;
+            string sMatrixSql = string.Empty;
             try
             {
-                iRetVal = CreateMatrixSql(ref sCharFieds, ref sErr);
+                iRetVal = CreateMatrixSql(ref sMatrixSql, ref sErr);
                 if (iRetVal == 0)
                     throw new ApplicationException(sErr);
                 if (iRetVal < 0)
                     throw new Exception(sErr);
 
-                sSql[0] = @" *," + sCharFieds;
+                sSql[0] = @" *," + sMatrixSql;
 
                 iRetVal = oTools.GetData(oTools.Native, sSql, ref oDsMatrix, ref sErr);
                 if (iRetVal < 0)
@@ -160,7 +160,7 @@ namespace WrenchDrive
                                 gvStaticPath.Columns["PATH"].VisibleIndex = oDsMatrix.Tables[0].Columns.Count;
                                 gvStaticPath.Columns["PATH"].OptionsColumn.ShowInCustomizationForm = false;
                                 gvStaticPath.Columns["PATH"].OptionsColumn.AllowMove = false;
-                                gvStaticPath.Columns["PATH"].ColumnEdit = rpiMeno;
+                                gvStaticPath.Columns["PATH"].ColumnEdit = rpiMemo;
                             }
                         }
                         else
@@ -175,7 +175,7 @@ namespace WrenchDrive
                                         gvStaticPath.Columns.AddVisible(oDsMatrix.Tables[0].Columns[k].Caption, sCustomCharHeader);
                                         gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption].OptionsColumn.AllowEdit = true;
                                         gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption].OptionsColumn.ReadOnly = true;
-                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption].ColumnEdit = rpiMeno;
+                                        gvStaticPath.Columns[oDsMatrix.Tables[0].Columns[k].Caption].ColumnEdit = rpiMemo;
                                     }
                                 }
                             }
@@ -201,14 +201,14 @@ namespace WrenchDrive
         {
             int iRetVal = -1;
             StringBuilder sbSql = new StringBuilder();
-            string sCharFieds = String.Empty;
-            string[] sCusomSQl = new string[1];
-            int irowlog = -1;
+            string sCharFields = String.Empty;
+            string[] sCustomSql = new string[1];
+            int iRowLog = -1;
             int iRowStatic = -1;
             try
             {
                 WrenchDrive wrenchdrive = new WrenchDrive(ref oTools);
-                iRetVal = wrenchdrive.CheckWrenchDriveConfigured(iOrderId, oConfigType, out irowlog, out iRowStatic, ref sErr);
+                iRetVal = wrenchdrive.CheckWrenchDriveConfigured(iOrderId, oConfigType, out iRowLog, out iRowStatic, ref sErr);
                 if (iRetVal < 0)
                     throw new Exception(sErr);
                 if (iRetVal == 0)
@@ -224,10 +224,10 @@ namespace WrenchDrive
                     sbSql.Append(@" WHERE ORDER_ID= '" + iOrderId.ToString() + @"' AND CONFIG_TYPE = '" + ((int)oConfigType).ToString() + @"' ");
                     sbSql.Append(@" FOR XML PATH('')),1,1,'') AS CHAR_FIELDS ");
 
-                    oTools.GetFieldValue(sbSql.ToString(), ref sCharFieds, ref sErr);
+                    oTools.GetFieldValue(sbSql.ToString(), ref sCharFields, ref sErr);
 
                 }
-                else if (irowlog > 0)
+                else if (iRowLog > 0)
                 {
                     //SELECTING DISTINCT CHAR FIELDS
                     sbSql.Append(@" SELECT STUFF((SELECT DISTINCT ',' + PATH_NODE_FIELD_NAME ");
@@ -237,7 +237,7 @@ namespace WrenchDrive
                     sbSql.Append(@" AND PATH_NODE_TYPE = '" + (int)NucleusEnumerators.GenealogyBuilderNodeTypes.CharName + @"' ");
                     sbSql.Append(@" FOR XML PATH('')),1,1,'') AS CHAR_FIELDS ");
 
-                    oTools.GetFieldValue(sbSql.ToString(), ref sCharFieds, ref sErr);
+                    oTools.GetFieldValue(sbSql.ToString(), ref sCharFields, ref sErr);
                 }
                 else
                     throw new ApplicationException("Drive not configured.");
@@ -251,11 +251,11 @@ namespace WrenchDrive
                 if (iRowStatic > 0)
                 {
 
-                    if (sCharFieds.Trim().Length > 0)
+                    if (sCharFields.Trim().Length > 0)
                     {
                         sbSql.Append(@" SELECT DISTINCT CC.*,G.GENEALOGY_STRING FROM ( ");
                         sbSql.Append(@" SELECT PATH_ID, ");
-                        sbSql.Append(sCharFieds + @" , GENO_KEY,  ");
+                        sbSql.Append(sCharFields + @" , GENO_KEY,  ");
                         sbSql.Append(@" PATH  ");
                         sbSql.Append(@" FROM   (SELECT WDPSD.PATH_ID,  ");
                         sbSql.Append(@" WDPSD.CHAR_FIELD,  ");
@@ -266,11 +266,11 @@ namespace WrenchDrive
                         sbSql.Append(@" INNER JOIN WRENCH_DRIVE_PATH_STATIC WDPS  ");
                         sbSql.Append(@" ON WDPSD.PATH_ID = WDPS.PATH_ID WHERE ORDER_ID = " + iOrderId.ToString() + @" AND CONFIG_TYPE = " + ((int)oConfigType).ToString() + @") UP  ");
                         sbSql.Append(@" PIVOT (MAX(CHAR_VALUE)  ");
-                        sbSql.Append(@" FOR CHAR_FIELD IN (" + sCharFieds + @")) AS PVT ");
+                        sbSql.Append(@" FOR CHAR_FIELD IN (" + sCharFields + @")) AS PVT ");
                         sbSql.Append(@" ) AS CC INNER JOIN GENEALOGY G ON CC.GENO_KEY = G.GENO_KEY ");
 
-                        sCusomSQl[0] = @" *, SELECT FIELD_NAME,CHAR_NAME FROM CUSTOM_CHAR_MSTR WHERE FIELD_NAME IN ('" + sCharFieds.Replace(@"'", @"''").Replace(@",", @"','") + @"')";
-                        iRetVal = oTools.GetData(oTools.Native, sCusomSQl, ref oDsCP, ref sErr);
+                        sCustomSql[0] = @" *, SELECT FIELD_NAME,CHAR_NAME FROM CUSTOM_CHAR_MSTR WHERE FIELD_NAME IN ('" + sCharFields.Replace(@"'", @"''").Replace(@",", @"','") + @"')";
+                        iRetVal = oTools.GetData(oTools.Native, sCustomSql, ref oDsCP, ref sErr);
                         if (iRetVal < 0)
                             throw new Exception(sErr);
 
@@ -284,20 +284,20 @@ namespace WrenchDrive
                     }
                 }
 
-                else if (irowlog > 0)
+                else if (iRowLog > 0)
                 {
-                    if (sCharFieds.Trim().Length > 0)
+                    if (sCharFields.Trim().Length > 0)
                     {
                         sbSql.Append(@" SELECT DISTINCT CC.*,G.GENEALOGY_STRING FROM (  ");
                         sbSql.Append(@" SELECT LOG_ID, ");
-                        sbSql.Append(sCharFieds + @" , GENO_KEY,   PATH  ");
+                        sbSql.Append(sCharFields + @" , GENO_KEY,   PATH  ");
                         sbSql.Append(@" FROM (SELECT WDPLD.LOG_ID,   WDPLD.PATH_NODE_FIELD_NAME,   WDPLD.PATH_NODE_FIELD_VALUE,   WDPL.GENO_KEY,   WDPL.FOLDER_PATH AS PATH");
                         sbSql.Append(@" FROM   WRENCH_DRIVE_PATH_LOG_DET WDPLD INNER JOIN WRENCH_DRIVE_PATH_LOG WDPL ON WDPLD.LOG_ID = WDPL.LOG_ID  ");
                         sbSql.Append(@" WHERE ORDER_ID = " + iOrderId.ToString() + @" AND CONFIG_TYPE = " + ((int)oConfigType).ToString() + @" AND PATH_NODE_TYPE = " + ((int)NucleusEnumerators.GenealogyBuilderNodeTypes.CharName).ToString() + @") UP    ");
-                        sbSql.Append(@" PIVOT (MAX(PATH_NODE_FIELD_VALUE)   FOR PATH_NODE_FIELD_NAME IN (" + sCharFieds + @")) AS PVT  ) AS CC INNER JOIN GENEALOGY G ON CC.GENO_KEY = G.GENO_KEY  ");
+                        sbSql.Append(@" PIVOT (MAX(PATH_NODE_FIELD_VALUE)   FOR PATH_NODE_FIELD_NAME IN (" + sCharFields + @")) AS PVT  ) AS CC INNER JOIN GENEALOGY G ON CC.GENO_KEY = G.GENO_KEY  ");
 
-                        sCusomSQl[0] = @" *, SELECT FIELD_NAME,CHAR_NAME FROM CUSTOM_CHAR_MSTR WHERE FIELD_NAME IN ('" + sCharFieds.Replace(@"'", @"''").Replace(@",", @"','") + @"')";
-                        iRetVal = oTools.GetData(oTools.Native, sCusomSQl, ref oDsCP, ref sErr);
+                        sCustomSql[0] = @" *, SELECT FIELD_NAME,CHAR_NAME FROM CUSTOM_CHAR_MSTR WHERE FIELD_NAME IN ('" + sCharFields.Replace(@"'", @"''").Replace(@",", @"','") + @"')";
+                        iRetVal = oTools.GetData(oTools.Native, sCustomSql, ref oDsCP, ref sErr);
                         if (iRetVal < 0)
                             throw new Exception(sErr);
                     }
@@ -345,12 +345,12 @@ namespace WrenchDrive
             this.grdStaticPath = new DevExpress.XtraGrid.GridControl();
             this.gvStaticPath = new DevExpress.XtraGrid.Views.Grid.GridView();
             this.gcGenealogyString = new DevExpress.XtraGrid.Columns.GridColumn();
-            this.rpiMeno = new DevExpress.XtraEditors.Repository.RepositoryItemMemoExEdit();
+            this.rpiMemo = new DevExpress.XtraEditors.Repository.RepositoryItemMemoExEdit();
             this.tsStamp = new System.Windows.Forms.ToolStrip();
             this.tsbExportToExcel = new System.Windows.Forms.ToolStripButton();
             ((System.ComponentModel.ISupportInitialize)(this.grdStaticPath)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.gvStaticPath)).BeginInit();
-            ((System.ComponentModel.ISupportInitialize)(this.rpiMeno)).BeginInit();
+            ((System.ComponentModel.ISupportInitialize)(this.rpiMemo)).BeginInit();
             this.tsStamp.SuspendLayout();
             this.SuspendLayout();
             // 
@@ -361,7 +361,7 @@ namespace WrenchDrive
             this.grdStaticPath.MainView = this.gvStaticPath;
             this.grdStaticPath.Name = "grdStaticPath";
             this.grdStaticPath.RepositoryItems.AddRange(new DevExpress.XtraEditors.Repository.RepositoryItem[] {
-            this.rpiMeno});
+            this.rpiMemo});
             this.grdStaticPath.Size = new System.Drawing.Size(870, 548);
             this.grdStaticPath.TabIndex = 10;
             this.grdStaticPath.ViewCollection.AddRange(new DevExpress.XtraGrid.Views.Base.BaseView[] {
@@ -382,21 +382,21 @@ namespace WrenchDrive
             // gcGenealogyString
             // 
             this.gcGenealogyString.Caption = "Genealogy";
-            this.gcGenealogyString.ColumnEdit = this.rpiMeno;
+            this.gcGenealogyString.ColumnEdit = this.rpiMemo;
             this.gcGenealogyString.FieldName = "GENEALOGY_STRING";
             this.gcGenealogyString.Name = "gcGenealogyString";
             this.gcGenealogyString.OptionsColumn.ReadOnly = true;
             this.gcGenealogyString.Visible = true;
             this.gcGenealogyString.VisibleIndex = 0;
             // 
-            // rpiMeno
+            // rpiMemo
             // 
-            this.rpiMeno.AutoHeight = false;
-            this.rpiMeno.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
+            this.rpiMemo.AutoHeight = false;
+            this.rpiMemo.Buttons.AddRange(new DevExpress.XtraEditors.Controls.EditorButton[] {
             new DevExpress.XtraEditors.Controls.EditorButton(DevExpress.XtraEditors.Controls.ButtonPredefines.Combo)});
-            this.rpiMeno.Name = "rpiMeno";
-            this.rpiMeno.ReadOnly = true;
-            this.rpiMeno.ShowIcon = false;
+            this.rpiMemo.Name = "rpiMemo";
+            this.rpiMemo.ReadOnly = true;
+            this.rpiMemo.ShowIcon = false;
             // 
             // tsStamp
             // 
@@ -433,7 +433,7 @@ namespace WrenchDrive
             this.Load += new System.EventHandler(this.frmViewPaths_Load);
             ((System.ComponentModel.ISupportInitialize)(this.grdStaticPath)).EndInit();
             ((System.ComponentModel.ISupportInitialize)(this.gvStaticPath)).EndInit();
-            ((System.ComponentModel.ISupportInitialize)(this.rpiMeno)).EndInit();
+            ((System.ComponentModel.ISupportInitialize)(this.rpiMemo)).EndInit();
             this.tsStamp.ResumeLayout(false);
             this.tsStamp.PerformLayout();
             this.ResumeLayout(false);
@@ -445,7 +445,7 @@ namespace WrenchDrive
         private System.Windows.Forms.ToolStrip tsStamp;
         private System.Windows.Forms.ToolStripButton tsbExportToExcel;
         private DevExpress.XtraGrid.Columns.GridColumn gcGenealogyString;
-        private DevExpress.XtraEditors.Repository.RepositoryItemMemoExEdit rpiMeno;
+        private DevExpress.XtraEditors.Repository.RepositoryItemMemoExEdit rpiMemo;
 
     }
 }
